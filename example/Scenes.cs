@@ -71,7 +71,7 @@ public static class Scenes
         gravity.cameraHeight = camera1.gameObject.AddComponent<CameraHeight>();
 
         GravityDoor door = Box("Door", new Vector3(0, 3, 16), new Vector3(10, 6, 1)).AddComponent<GravityDoor>();
-        Box("Checkpoint1", new Vector3(0, 3, 0), new Vector3(10, 6, 1), true).AddComponent<Checkpoint>().doorToRestore = door;
+        Box("Checkpoint1", new Vector3(0, 3, -1.5f), new Vector3(10, 6, 1), true).AddComponent<Checkpoint>().doorToRestore = door;
         Box("Checkpoint2", new Vector3(0, 3, 18), new Vector3(10, 6, 1), true).AddComponent<Checkpoint>().doorToClose = door;
 
         Cube("CubeDown", new Vector3(3, 0.5f, 3), CubeGravityType.AlwaysDown);

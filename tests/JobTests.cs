@@ -82,8 +82,9 @@ public class JobTests : SceneTest
         Assert.Equal(1f, Pos("Player").y, 2);
 
         Gravity.FlipGravity();
-        Play("wait 60", "move 0 1 10");
+        Play("wait 60", "move 1 1 10");
         Assert.Equal(5f, Pos("Player").y, 2);
+        Assert.Equal(0f, Pos("Player").x, 2);
         Assert.Equal(3f, Pos("Player").z, 2);
     }
 
