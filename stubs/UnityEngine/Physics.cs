@@ -10,10 +10,9 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        internal abstract Vector3 center { get; }
         internal abstract Vector3 extents { get; }
-        internal Vector3 min => transform.position + center - extents;
-        internal Vector3 max => transform.position + center + extents;
+        internal Vector3 min => transform.position - extents;
+        internal Vector3 max => transform.position + extents;
 
         internal bool Contains(Vector3 p) =>
             Enumerable.Range(0, 3).All(i => p[i] > min[i] && p[i] < max[i]);
@@ -51,9 +50,7 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = new Vector3(1, 1, 1);
-        public Vector3 boxCenter;
 
-        internal override Vector3 center => boxCenter;
         internal override Vector3 extents => size * 0.5f;
     }
 
@@ -61,7 +58,6 @@ namespace UnityEngine
     {
         public float height = 2f, radius = 0.5f;
 
-        internal override Vector3 center => Vector3.zero;
         internal override Vector3 extents => new Vector3(radius, height / 2, radius);
 
         public void Move(Vector3 motion)
@@ -180,7 +176,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        private const float fieldOfView = 60f;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
