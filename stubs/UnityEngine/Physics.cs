@@ -24,10 +24,11 @@ namespace UnityEngine
         internal bool[] Sweep(Vector3 motion)
         {
             bool[] blocked = new bool[3];
+            Collider[] solids = Physics.Colliders().Where(o => !o.isTrigger && o.gameObject != gameObject).ToArray();
             for (int i = 0; i < 3; i++)
             {
                 float d = motion[i];
-                foreach (Collider o in Physics.Colliders().Where(o => !o.isTrigger && o.gameObject != gameObject))
+                foreach (Collider o in solids)
                 {
                     if (!Overlaps(o, i))
                         continue;
