@@ -52,12 +52,10 @@ public class MainMenuAuto : MonoBehaviour
         CreateText(canvasGO.transform, "GRAVITATIONAL SHIP", new Vector2(0, 200), new Vector2(800, 100), 60, Color.white);
 
         // Кнопка Играть
-        CreateButton(canvasGO.transform, "ИГРАТЬ", new Vector2(0, 0), new Vector2(300, 70),
-            new UnityEngine.Events.UnityAction(PlayGame));
+        CreateButton(canvasGO.transform, "ИГРАТЬ", new Vector2(0, 0), new Vector2(300, 70), PlayGame);
 
         // Кнопка Выход
-        CreateButton(canvasGO.transform, "ВЫХОД", new Vector2(0, -100), new Vector2(300, 70),
-            new UnityEngine.Events.UnityAction(QuitGame));
+        CreateButton(canvasGO.transform, "ВЫХОД", new Vector2(0, -100), new Vector2(300, 70), QuitGame);
     }
 
     private void CreateText(Transform parent, string content, Vector2 pos, Vector2 size, int fontSize, Color color)
